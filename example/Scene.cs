@@ -23,12 +23,12 @@ public class Scene {
 		setup = game.AddComponent<Setup>();
 		setup.modes = new Mode[]{
 			NewMode("Suave", "Para empezar la noche.",
-				new Challenge[]{new Challenge("jug1, cuenta un chiste malo."), new Challenge("Quien lleve gafas bebe un trago."), new Challenge("jug1 y jug2 se cambian un zapato.", "jug1 y jug2 ya pueden recuperar su zapato.")},
+				new Challenge[]{new Challenge("jug1, cuenta un chiste malo."), new Challenge("jug1 y jug2 se cambian un zapato.", "jug1 y jug2 ya pueden recuperar su zapato.")},
 				new Challenge[]{new Challenge("Yo nunca he... Empieza jug1."), new Challenge("Piedra, papel o tijera entre jug1 y jug2: quien pierda bebe.")},
 				new Challenge[]{new Challenge("Nadie puede decir «sí». Quien lo diga, bebe.", "Ya se puede decir «sí»."), new Challenge("Quien hable sin permiso de jug1, bebe.")},
 				new Challenge[]{new Challenge("jug1 bebe dos tragos."), new Challenge("Todos beben.")}),
 			NewMode("Fiesta", "Para animar la fiesta.",
-				new Challenge[]{new Challenge("jug1 imita a jug2 hasta que alguien lo adivine."), new Challenge("El más joven reparte tres tragos.")},
+				new Challenge[]{new Challenge("jug1 imita a jug2 hasta que alguien lo adivine.", "Ahora jug2 imita a jug1."), new Challenge("El más joven reparte tres tragos.")},
 				new Challenge[]{new Challenge("Marcas de cerveza: empieza jug1."), new Challenge("jug1, jug2 y jug3 hacen un brindis.")},
 				new Challenge[]{new Challenge("jug1 solo puede hablar en rima.", "jug1 ya puede hablar normal."), new Challenge("Se bebe con la mano izquierda.")},
 				new Challenge[]{new Challenge("Jug1 y jug2 beben juntos."), new Challenge("Quien tenga el móvil en la mano, bebe.")}),
@@ -79,7 +79,8 @@ public class Scene {
 	}
 
 	/// <summary>
-	/// A mode of four categories; category i takes title, colour and state by index.
+	/// A mode of four categories; category i takes title, colour and state by index. The first is dealt
+	/// 2 or 3 times, so both of its challenges, one with a follow-up, come up with two players or more.
 	/// </summary>
 	private static Mode NewMode(string name, string description, params Challenge[][] challenges){
 		Mode mode = new Mode();
