@@ -49,7 +49,7 @@ public class Scene {
 		messageBox.message = Add<Text>("Message", messageBox.transform);
 
 		GameObject baseField = new GameObject("NameField");
-		Text placeholder = Add<Text>("Placeholder", Add<InputField>("Field", baseField.transform).transform);
+		Add<Text>("Placeholder", Add<InputField>("Field", baseField.transform).transform);
 		nameEntry = Add<NameEntry>("NameEntry", null);
 		nameEntry.status = status;
 		nameEntry.baseField = baseField;
