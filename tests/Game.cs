@@ -28,11 +28,16 @@ public static class Game {
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
 	}
 
+	private static Scene last;
+
 	/// <summary>
-	/// The scene before its first frame, so a test can change its data first.
+	/// The scene before its first frame, so a test can change its data first. The last scene's Main is
+	/// turned off, which stops its download, as loading a scene would.
 	/// </summary>
 	public static Scene NewScene(int mode = 0){
-		return new Scene(mode);
+		last?.main.gameObject.SetActive(false);
+		last = new Scene(mode);
+		return last;
 	}
 
 	public static Scene Start(int mode = 0){

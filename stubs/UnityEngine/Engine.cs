@@ -164,7 +164,8 @@ namespace UnityEngine {
 
 		/// <summary>
 		/// Runs the routine to its first yield; Engine.Frame resumes it after each frame's Updates, a
-		/// yielded WWW once its download is done.
+		/// yielded WWW once its download is done. Turning the object off ends it; so does an exception,
+		/// which is logged.
 		/// </summary>
 		public void StartCoroutine(IEnumerator routine){
 			if(routine.MoveNext()){
@@ -183,6 +184,7 @@ namespace UnityEngine {
 				Call("OnEnable");
 			}else if(!on && running){
 				running = false;
+				coroutines.Clear();
 				Call("OnDisable");
 			}
 		}
@@ -195,7 +197,12 @@ namespace UnityEngine {
 		internal void Resume(){
 			foreach(IEnumerator routine in coroutines.ToArray()){
 				WWW www = routine.Current as WWW;
-				if((www == null || www.isDone) && !routine.MoveNext()){
+				try {
+					if((www == null || www.isDone) && !routine.MoveNext()){
+						coroutines.Remove(routine);
+					}
+				} catch(System.Exception e){
+					System.Console.Error.WriteLine(e);
 					coroutines.Remove(routine);
 				}
 			}
