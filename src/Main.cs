@@ -43,8 +43,8 @@ public class Main : MonoBehaviour {
 			// Any difference triggers a rebuild; a longer text is reported as new challenges,
 			// otherwise as an update.
 			if (current != www.text) {	// We have NEW stuff!
-				PlayerPrefs.SetString ("DLC", www.text);
 				PrepareData (www.text);
+				PlayerPrefs.SetString ("DLC", www.text);
 				messageBox.message.text = (current.Length < www.text.Length)? "¡Se han agregado\nnuevos retos!" : "Los retos se han\nactualizado.";
 				messageBox.gameObject.SetActive(true);
 			}

@@ -55,6 +55,12 @@ public class MainTests {
 			Assert.False(scene.messageBox.gameObject.activeSelf);
 			Assert.Same(modes, scene.status.modes);
 		}
+		using(Game.Backend("<html>Error</html>")){
+			scene = Game.Start();
+			Game.FramesUntil(() => false, 2);
+		}
+		Assert.Equal(Shorter, PlayerPrefs.GetString("DLC"));
+		Assert.False(scene.messageBox.gameObject.activeSelf);
 		var output = Game.CaptureConsole();
 		scene = Game.Start();
 		Game.FramesUntil(() => output.ToString().Contains("ERROR: "));
