@@ -36,7 +36,7 @@ public class Main : MonoBehaviour {
 
 	private IEnumerator SyncDLC() {
 		string url = "http://studio.example/backend.php?t=0";
-		WWW www = new WWW(url);
+		using WWW www = new WWW(url);
 		yield return www;
 		if (www.error == null) {
 			string current = PlayerPrefs.GetString ("DLC");

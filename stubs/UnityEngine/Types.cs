@@ -112,7 +112,7 @@ namespace UnityEngine {
 	/// <summary>
 	/// Starts the GET at once; error stays null on success and text holds the body.
 	/// </summary>
-	public class WWW {
+	public class WWW : IDisposable {
 		private static readonly HttpClient client = new HttpClient();
 		private readonly Task download;
 
@@ -137,6 +137,12 @@ namespace UnityEngine {
 			} catch(Exception e){
 				error = e.Message;
 			}
+		}
+
+		/// <summary>
+		/// Nothing to release: Get reads the response whole and drops it.
+		/// </summary>
+		public void Dispose(){
 		}
 	}
 
