@@ -34,7 +34,7 @@ public class NameEntry : MonoBehaviour {
 			fi[i] = field;
 			nameFields = fi;
 			// Grows the list's rect to fit all rows so the scroll view can reach the last one.
-			rt.offsetMin = new Vector2(rt.offsetMax.x, (-50 * nameFields.Length) + 10 + rt.offsetMax.y);	// 10 is the offset of each item
+			rt.offsetMin = new Vector2(rt.offsetMin.x, (-50 * nameFields.Length) + 10 + rt.offsetMax.y);	// 10 is the offset of each item
 			if(nameFields.Length == maxPlayers){
 				addPlayerButton.interactable = false;
 			}
