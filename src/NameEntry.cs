@@ -18,7 +18,7 @@ public class NameEntry : MonoBehaviour {
 
 	public void OnAddPlayer(){
 		if(nameFields.Length < maxPlayers){
-			GameObject clone = Instantiate(baseField) as GameObject;
+			GameObject clone = Instantiate(baseField);
 			InputField field = clone.transform.Find("Field").GetComponent<InputField>();
 			field.transform.Find("Placeholder").GetComponent<Text>().text = "JUGADOR " + (nameFields.Length+1);
 			field.text = string.Empty;

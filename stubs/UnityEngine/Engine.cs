@@ -14,8 +14,8 @@ namespace UnityEngine {
 		/// <summary>
 		/// Clones a GameObject with its children and components; the clone is active if the original is.
 		/// </summary>
-		public static Object Instantiate(Object original){
-			return ((GameObject)original).Clone();
+		public static T Instantiate<T>(T original) where T : Object {
+			return (T)(Object)(original as GameObject).Clone();
 		}
 	}
 
