@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using Application = UnityEngine.Application;
 
 /// <summary>
 /// One downloaded challenge; c is an index 0..11 into the DLC buckets below, which map to mode and
