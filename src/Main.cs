@@ -58,10 +58,10 @@ public class Main : MonoBehaviour {
 	/// </summary>
 	private void PrepareData(string s = ""){
 		// Build a wider 2D array from default and DLC data
-		LinkedList<Challenge>[] DLC = new LinkedList<Challenge>[12];	// One linkedlist for each category of this DLC
+		LinkedList<Challenge>[] buckets = new LinkedList<Challenge>[12];	// One linkedlist for each category of this DLC
 		int i = 0;
-		for(; i < DLC.Length; i++){
-			DLC[i] = new LinkedList<Challenge>();
+		for(; i < buckets.Length; i++){
+			buckets[i] = new LinkedList<Challenge>();
 		}
 		// Parse the content and append to the array
 		if(s != string.Empty){
@@ -70,10 +70,10 @@ public class Main : MonoBehaviour {
 				foreach(Cat d in data.a){
 					// Out-of-range or null entries are ignored rather than failing the whole
 					// parse.
-					if(d == null || d.c < 0 || d.c >= DLC.Length){
+					if(d == null || d.c < 0 || d.c >= buckets.Length){
 						continue;
 					}
-					DLC[d.c].AddLast(new Challenge(d.m, d.p));
+					buckets[d.c].AddLast(new Challenge(d.m, d.p));
 				}
 			}
 		}
@@ -101,22 +101,22 @@ public class Main : MonoBehaviour {
 		// modes with at least 4 categories each.
 		int[] c = new int[12] { 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3 };	// This matrix tells what items are related to category index 0,1,2,3
 		i = 0;
-		for(; i < DLC.Length; i++){
-			Challenge[] s2 = new Challenge[setup.modes[m[i]].categories[c[i]].challenges.Length + DLC[i].Count];
+		for(; i < buckets.Length; i++){
+			Challenge[] challenges = new Challenge[setup.modes[m[i]].categories[c[i]].challenges.Length + buckets[i].Count];
 			// Transfer default items first
 			int j = 0;
 			for(; j < setup.modes[m[i]].categories[c[i]].challenges.Length; j++){
-				s2[j] = setup.modes[m[i]].categories[c[i]].challenges[j];
+				challenges[j] = setup.modes[m[i]].categories[c[i]].challenges[j];
 			}
 			// Transfer DLC items after default items
-			while(DLC[i].Count > 0){
-				s2[j] = DLC[i].First.Value;
-				DLC[i].RemoveFirst();
+			while(buckets[i].Count > 0){
+				challenges[j] = buckets[i].First.Value;
+				buckets[i].RemoveFirst();
 				j++;
 			}
 
 			// Categories beyond index 3 keep a null challenges array.
-			modes[m[i]].categories[c[i]].challenges = s2;
+			modes[m[i]].categories[c[i]].challenges = challenges;
 		}
 		status.modes = modes;
 	}
