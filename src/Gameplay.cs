@@ -232,8 +232,8 @@ public class Gameplay : MonoBehaviour {
 		background.color = status.modes[status.mode].categories[messages[messageIndex].categoryIndex].color;
 		message.text = messages[messageIndex].text;
 		// Animator states are chosen by category index, so categoryIndex must stay within 0..3.
-		string[] names = new string[]{"Normal", "Game", "Law", "Danger"};
-		anim.Play(names[messages[messageIndex].categoryIndex], -1, 0.0f);
+		string[] states = new string[]{"Normal", "Game", "Law", "Danger"};
+		anim.Play(states[messages[messageIndex].categoryIndex], -1, 0.0f);
 	}
 
 	public void GoNext () {
